@@ -201,9 +201,11 @@ namespace taltaVel.ExceptionHandler
         {
             // default 1000 bytes
             var filesize = 1000;
-            // A failed parse sets filesize to zero, so any existing file rolls over on every
-            // write; the 1000 default only survives when the setting is absent.
-            int.TryParse(Properties.Settings.Default.logFileSize, out filesize);
+            // A failed parse sets filesize to zero, so the default is put back.
+            if (!int.TryParse(Properties.Settings.Default.logFileSize, out filesize))
+            {
+                filesize = 1000;
+            }
 
             if (!string.IsNullOrEmpty(path))
             {
