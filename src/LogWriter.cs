@@ -129,7 +129,7 @@ namespace taltaVel.ExceptionHandler
             if (files.Length > 0)
             {
                 // The seed for the lowest sequence comes from the first listed file; if that is
-                // the base file the seed stays zero.
+                // the base file the seed stays zero until the loop meets a rolled file.
                 var match = regEx.Match(files[0]);
                 if (match.Success)
                 {
@@ -154,7 +154,7 @@ namespace taltaVel.ExceptionHandler
                             lastSequence = currSequence;
                         }
 
-                        if (currSequence < firstSequence)
+                        if (firstSequence == 0 || currSequence < firstSequence)
                         {
                             firstSequence = currSequence;
                         }
