@@ -6,8 +6,8 @@ using Xunit;
 namespace taltaVel.ExceptionHandler.Tests
 {
     /// <summary>
-    /// Each test logs through Logger in a new AppDomain whose config file holds the settings, as a
-    /// host's .exe.config does, so the switches that LogFilterSettings keeps start afresh.
+    /// Each test logs through Logger in a new AppDomain whose settings are given their values for
+    /// the run, so the switches that LogFilterSettings keeps start afresh.
     /// </summary>
     public class LoggerTests : IDisposable
     {
