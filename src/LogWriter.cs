@@ -109,7 +109,7 @@ namespace taltaVel.ExceptionHandler
         }
 
         /// <summary>
-        /// Returns the highest sequence among rolled files, deleting the oldest first when the
+        /// Returns the sequence of the newest rolled file, deleting the oldest first when the
         /// count limit is reached.
         /// </summary>
         private static int GetSequence(string directoryName, string fileName, string extension)
@@ -162,6 +162,26 @@ namespace taltaVel.ExceptionHandler
                 }
             }
 
+            // After a wrap the rolled files from 1 upward are the newest, so the next sequence
+            // follows them and the oldest is the first rolled file above them.
+            var wrappedSequence = 0;
+            if (lastSequence == 1000)
+            {
+                while (File.Exists(directoryName + @"\" + fileName + "." + (wrappedSequence + 1) + extension))
+                {
+                    wrappedSequence++;
+                }
+
+                if (wrappedSequence > 0 && wrappedSequence < 1000)
+                {
+                    firstSequence = wrappedSequence + 1;
+                    while (!File.Exists(directoryName + @"\" + fileName + "." + firstSequence + extension))
+                    {
+                        firstSequence++;
+                    }
+                }
+            }
+
             // Example: limit 5 with six files deletes sequences firstSequence through
             // firstSequence+1, skipping absent ones.
             if (maxFilesCount > 0 && files.Length > 0 && files.Length >= maxFilesCount)
@@ -187,10 +207,10 @@ namespace taltaVel.ExceptionHandler
                 }
             }
 
-            // Sequence wraps after 1000 so the next rollover uses 1.
+            // Sequence wraps after 1000 so the next rollover uses the first free sequence from 1.
             if (lastSequence == 1000)
             {
-                lastSequence = 0;
+                lastSequence = wrappedSequence;
             }
 
             return lastSequence;

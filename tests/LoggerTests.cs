@@ -178,18 +178,29 @@ namespace taltaVel.ExceptionHandler.Tests
 
         }
 
-        [Fact]
-        public void SequenceWrapsAfterAThousand()
+        /// <summary>
+        /// After a wrap the files from 1 upward are the newest and dstLog.1000.txt the oldest.
+        /// </summary>
+        [Theory]
+        [InlineData(false, "0", "dstLog.1.txt dstLog.1000.txt dstLog.txt", "dstLog.1.txt")]
+        [InlineData(true, "0", "dstLog.1.txt dstLog.1000.txt dstLog.2.txt dstLog.txt", "dstLog.2.txt")]
+        [InlineData(true, "3", "dstLog.1.txt dstLog.2.txt dstLog.txt", "dstLog.2.txt")]
+        public void SequenceWrapsAfterAThousand(bool wrapped, string count, string files, string newest)
         {
 
             Directory.CreateDirectory(root);
             File.WriteAllText(Path.Combine(root, "dstLog.1000.txt"), "oldest");
+            if (wrapped)
+            {
+                File.WriteAllText(Path.Combine(root, "dstLog.1.txt"), "wrapped");
+            }
             File.WriteAllText(Path.Combine(root, "dstLog.txt"), "full");
 
-            Run("logFileSize=1;logFileCount=0", () => Logger.GetLogHandler().LogError("wrapped"));
+            Run("logFileSize=1;logFileCount=" + count, () => Logger.GetLogHandler().LogError("entry"));
 
-            Assert.Equal(new[] { "dstLog.1.txt", "dstLog.1000.txt", "dstLog.txt" }, LogFiles());
-            Assert.Equal("full", File.ReadAllText(Path.Combine(root, "dstLog.1.txt")));
+            Assert.Equal(files.Split(' '), LogFiles());
+            Assert.Equal("full", File.ReadAllText(Path.Combine(root, newest)));
+            Assert.Contains("Message : entry", ReadLog("dstLog.txt"));
 
         }
 
