@@ -123,6 +123,7 @@ namespace taltaVel.ExceptionHandler
             var files = Directory.GetFiles(directoryName, string.Format("{0}*{1}", fileName, extension));
             var lastSequence = 0;
             var firstSequence = 0;
+            var sequences = new System.Collections.Generic.HashSet<int>();
 
             var regEx = new Regex(string.Format(@"{0}\.(?<sequence>\d+){1}", fileName, extension));
 
@@ -149,6 +150,8 @@ namespace taltaVel.ExceptionHandler
                     var seqValue = match.Groups["sequence"].Value;
                     if (int.TryParse(seqValue, out currSequence))
                     {
+                        sequences.Add(currSequence);
+
                         if (currSequence > lastSequence)
                         {
                             lastSequence = currSequence;
@@ -167,7 +170,7 @@ namespace taltaVel.ExceptionHandler
             var wrappedSequence = 0;
             if (lastSequence == 1000)
             {
-                while (File.Exists(directoryName + @"\" + fileName + "." + (wrappedSequence + 1) + extension))
+                while (sequences.Contains(wrappedSequence + 1))
                 {
                     wrappedSequence++;
                 }
@@ -175,7 +178,7 @@ namespace taltaVel.ExceptionHandler
                 if (wrappedSequence > 0 && wrappedSequence < 1000)
                 {
                     firstSequence = wrappedSequence + 1;
-                    while (!File.Exists(directoryName + @"\" + fileName + "." + firstSequence + extension))
+                    while (!sequences.Contains(firstSequence))
                     {
                         firstSequence++;
                     }
