@@ -26,7 +26,7 @@ namespace taltaVel.ExceptionHandler
         /// Serialises every file operation in this process; separate processes sharing the
         /// directory are not coordinated.
         /// </summary>
-        private static readonly object instanceLock = new object();
+        private static readonly object fileLock = new object();
 
         internal static void Write(string message, Exception exception, LogType logType)
         {
@@ -64,7 +64,7 @@ namespace taltaVel.ExceptionHandler
         private static void FileHandler(String contents)
         {
 
-            lock (instanceLock)
+            lock (fileLock)
             {
                 if (!String.IsNullOrEmpty(contents))
                 {
