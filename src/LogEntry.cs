@@ -11,7 +11,7 @@ namespace taltaVel.ExceptionHandler
     {
 
         private DateTime dateTime;
-        private LogType exceptionLogType;
+        private LogType logType;
         private String customMessage = string.Empty;
         private String exceptionMessage = string.Empty;
         private String source = string.Empty;
@@ -23,7 +23,7 @@ namespace taltaVel.ExceptionHandler
             // Local time, so entries near a daylight-saving change can repeat or jump.
             this.dateTime = DateTime.Now;
             this.customMessage = message;
-            this.exceptionLogType = logType;
+            this.logType = logType;
 
 
             // Without an exception the source, message and stack trace stay empty and their lines
@@ -47,7 +47,7 @@ namespace taltaVel.ExceptionHandler
             StringBuilder formattedLogEntry = new StringBuilder();
 
             // Date format follows the current culture, so the layout differs between machines.
-            formattedLogEntry.AppendLine("Date Time : " + this.dateTime.ToString() + " -- Log Type : " + this.exceptionLogType);
+            formattedLogEntry.AppendLine("Date Time : " + this.dateTime.ToString() + " -- Log Type : " + this.logType);
 
             if (!String.IsNullOrEmpty(this.customMessage))
                 formattedLogEntry.AppendLine("Message : " + this.customMessage);
