@@ -1,5 +1,5 @@
 using System;
-using System.Linq;
+using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.IO;
@@ -123,7 +123,7 @@ namespace taltaVel.ExceptionHandler
             var files = Directory.GetFiles(directoryName, string.Format("{0}*{1}", fileName, extension));
             var lastSequence = 0;
             var firstSequence = 0;
-            var sequences = new System.Collections.Generic.HashSet<int>();
+            var sequences = new HashSet<int>();
 
             var regEx = new Regex(string.Format(@"{0}\.(?<sequence>\d+){1}", fileName, extension));
 
@@ -193,7 +193,7 @@ namespace taltaVel.ExceptionHandler
                 var jump = 0;
                 while (maxFilesCount <= requiredCount)
                 {
-                    var searchFileName = new System.Text.StringBuilder();
+                    var searchFileName = new StringBuilder();
                     searchFileName.Append(directoryName);
                     searchFileName.Append(@"\");
                     searchFileName.Append(fileName);
