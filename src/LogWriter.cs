@@ -147,8 +147,7 @@ namespace taltaVel.ExceptionHandler
                 if (match.Success)
                 {
                     var currSequence = 0;
-                    var seqValue = match.Groups["sequence"].Value;
-                    if (int.TryParse(seqValue, out currSequence))
+                    if (int.TryParse(match.Groups["sequence"].Value, out currSequence))
                     {
                         sequences.Add(currSequence);
 
